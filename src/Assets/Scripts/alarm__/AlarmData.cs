@@ -311,6 +311,7 @@ public class AlarmFunction : MonoBehaviour
 
     void Vibrate()
     {
+        Handheld.Vibrate();
     }
 
     // 指定された時間から1分後までの範囲内かをチェックするメソッド
