@@ -22,7 +22,11 @@ public class AlarmClockTests : IDisposable
         Console.SetOut(output);
     }
 
-    public void Dispose() => Console.SetOut(console);
+    public void Dispose()
+    {
+        Console.SetOut(console);
+        File.Delete(prefsPath);
+    }
 
     string Output
     {
@@ -212,8 +216,9 @@ public class AlarmClockTests : IDisposable
     {
         Program.Start("SampleScene");
 
-        Assert.Equal(1, Count("OpenJTalk [tohoku-f01-neutral]: おはよう"));
-        Assert.Equal(1, Count("OpenJTalk [tohoku-f01-sad]: おはようございます。今日は良い天気ですね。"));
+        string[] lines = Output.Split('\n');
+        Assert.Contains("OpenJTalk [tohoku-f01-neutral]: おはよう", lines);
+        Assert.Contains("OpenJTalk [tohoku-f01-sad]: おはようございます。今日は良い天気ですね。", lines);
         Assert.Equal(3, Count("OpenJTalk ["));
         Assert.Equal(1, Count("OpenJTalk voices: mei_happy, takumi_happy"));
         Do("click Start");
