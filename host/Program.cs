@@ -66,7 +66,6 @@ public static class Program
         Engine.Scenes["SleepingAlarm"] = () => AlarmSetting("Sleeping");
         Engine.Scenes["Setting"] = Setting;
         Engine.Scenes["SampleScene"] = SampleScene;
-        if (!Engine.Scenes.ContainsKey(firstScene)) throw new ArgumentException("no scene " + firstScene);
 
         var managers = new GameObject("Managers");
         var source = managers.AddComponent<AudioSource>();

@@ -6,7 +6,7 @@ using System.Threading;
 public static class OpenJTalk
 {
     static readonly string[] voices = { "mei_happy", "takumi_happy", "tohoku-f01-neutral", "tohoku-f01-happy", "tohoku-f01-sad" };
-    static volatile bool stopRequested;
+    static volatile int stops;
 
     static bool Say(string text, string voiceName)
     {
@@ -23,16 +23,16 @@ public static class OpenJTalk
 
     public static void SpeakRandomVoice(string text) => Say(text, voices[new Random().Next(voices.Length)]);
 
-    // 一文字 0.1 秒かけて話し、StopSpeaking で途中で止まる
+    // 一文字 0.1 秒かけて話し、話している間に StopSpeaking が呼ばれると止まる
     public static void SpeakStoppable(string text, string voiceName)
     {
-        stopRequested = false;
+        int started = stops;
         if (!Say(text, voiceName)) return;
-        for (int i = 0; i < text.Length * 10 && !stopRequested; i++) Thread.Sleep(10);
-        if (stopRequested) Console.WriteLine("OpenJTalk: stopped " + voiceName);
+        for (int i = 0; i < text.Length * 10 && stops == started; i++) Thread.Sleep(10);
+        if (stops != started) Console.WriteLine("OpenJTalk: stopped " + voiceName);
     }
 
-    public static void StopSpeaking() => stopRequested = true;
+    public static void StopSpeaking() => stops++;
 
     public static void VoiceTypeInfo() => Console.WriteLine("OpenJTalk voices: " + string.Join(", ", voices));
 }

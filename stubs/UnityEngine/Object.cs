@@ -22,12 +22,6 @@ namespace UnityEngine
 
         public static void Destroy(Object obj)
         {
-            if (obj is Component component)
-            {
-                component.destroyed = true;
-                component.gameObject.components.Remove(component);
-                return;
-            }
             var gameObject = (GameObject)obj;
             foreach (Transform child in gameObject.transform) Destroy(child.gameObject);
             gameObject.transform.parent = null;
@@ -36,7 +30,7 @@ namespace UnityEngine
             Engine.objects.Remove(gameObject);
         }
 
-        public static void DontDestroyOnLoad(Object target) => ((target as Component)?.gameObject ?? (GameObject)target).persistent = true;
+        public static void DontDestroyOnLoad(Object target) => ((GameObject)target).persistent = true;
 
         public static T[] FindObjectsOfType<T>(bool includeInactive = false) where T : Object =>
             Engine.objects.Where(o => includeInactive || o.activeInHierarchy).SelectMany(o => o.components.OfType<T>()).ToArray();
