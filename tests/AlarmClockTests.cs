@@ -35,10 +35,10 @@ public class AlarmClockTests : IDisposable
 
     int Count(string text) => Output.Split('\n').Count(line => line.Contains(text));
 
-    bool WaitFor(string text)
+    bool WaitFor(string text, int count = 1)
     {
-        for (int i = 0; i < 100 && !Output.Contains(text); i++) Thread.Sleep(50);
-        return Output.Contains(text);
+        for (int i = 0; i < 100 && Count(text) < count; i++) Thread.Sleep(50);
+        return Count(text) >= count;
     }
 
     static void Do(params string[] lines)
@@ -221,8 +221,10 @@ public class AlarmClockTests : IDisposable
         Assert.Contains("OpenJTalk [tohoku-f01-sad]: おはようございます。今日は良い天気ですね。", lines);
         Assert.Equal(3, Count("OpenJTalk ["));
         Assert.Equal(1, Count("OpenJTalk voices: mei_happy, takumi_happy"));
+        // 乱数の声が同じ tohoku-f01-happy のこともあるので、もう一行増えるのを待つ
+        int spoken = Count("OpenJTalk [tohoku-f01-happy]");
         Do("click Start");
-        Assert.True(WaitFor("OpenJTalk [tohoku-f01-happy]"));
+        Assert.True(WaitFor("OpenJTalk [tohoku-f01-happy]", spoken + 1));
         Do("click Stop");
         Assert.True(WaitFor("OpenJTalk: stopped tohoku-f01-happy"));
     }
