@@ -55,6 +55,13 @@ public class AlarmClockTests : IDisposable
         for (float t = 0; t < seconds; t += 0.1f) Engine.Frame(0.1f);
     }
 
+    // 分の変わり目なら待ち、鳴るまでに次の分へまたがないようにする
+    static DateTime ThisMinute()
+    {
+        while (DateTime.Now.Second >= 58) Thread.Sleep(100);
+        return DateTime.Now;
+    }
+
     static void SetAlarm(DateTime time, int playlist = 0) =>
         Do($"type Hour {time.Hour}", $"type Minute {time.Minute}", $"select Playlist {playlist}", "click Set");
 
@@ -98,7 +105,7 @@ public class AlarmClockTests : IDisposable
     {
         Program.Start("Alarm");
         SetAlarm(DateTime.Now.AddMinutes(-2), 2);
-        SetAlarm(DateTime.Now);
+        SetAlarm(ThisMinute());
         Tick(2);
 
         Assert.Equal(1, Count("AudioSource: plays 緊急事態"));
@@ -111,7 +118,7 @@ public class AlarmClockTests : IDisposable
     public void SwitchedOffAlarmStaysSilent()
     {
         Program.Start("Alarm");
-        SetAlarm(DateTime.Now);
+        SetAlarm(ThisMinute());
         Do("click Morning", "toggle Enabled off");
         Tick(2);
 
@@ -123,7 +130,7 @@ public class AlarmClockTests : IDisposable
     {
         Program.Start("Setting");
         Do("toggle Vibration on", "toggle Flash on", "click Opning", "click Sleeping", "click SleepingAlarm");
-        SetAlarm(DateTime.Now);
+        SetAlarm(ThisMinute());
         Tick(0.5f);
         GameObject flash = Program.Find<Image>("Flash").gameObject;
         Assert.True(flash.activeSelf);
