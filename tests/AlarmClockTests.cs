@@ -110,6 +110,7 @@ public class AlarmClockTests : IDisposable
 
         Assert.Equal(1, Count("AudioSource: plays 緊急事態"));
         Assert.Equal(0, Count("優雅"));
+        Assert.True(AlarmFunction.Instance.wakeUpAlarms[1].alarmTime > DateTime.Now); // 過ぎた時刻は翌日に鳴る
         Assert.Equal(0, Count("vibrates"));
         Assert.False(Program.Find<Image>("Flash").gameObject.activeSelf);
     }

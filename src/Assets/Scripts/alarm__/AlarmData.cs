@@ -227,6 +227,10 @@ public class AlarmFunction : MonoBehaviour
     {
         convertString = hour.ToString() + ":" + minute.ToString() + ":00";
         alarmtime = System.DateTime.Parse(convertString);
+        if (alarmtime < DateTime.Now.AddMinutes(-1)) // 過ぎた時刻は翌日に鳴らす
+        {
+            alarmtime = alarmtime.AddDays(1);
+        }
 
         List<AudioClip> selectedPlaylist = GetSelectedPlaylist();
 
