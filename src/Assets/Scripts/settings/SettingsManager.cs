@@ -55,7 +55,7 @@ public class SettingsManager : MonoBehaviour
         {
             EventTrigger.Entry entry = new EventTrigger.Entry();
             entry.eventID = EventTriggerType.EndDrag;
-            entry.callback.AddListener((data) => { OnSliderEndDrag((BaseEventData)data); });
+            entry.callback.AddListener((data) => { OnSliderEndDrag(data); });
             trigger.triggers.Add(entry);
         }
     }
